@@ -112,7 +112,7 @@ public class MainController : MonoBehaviour
                 break;
         }
     }
-    private void nDestroy()
+    private void OnDestroy()
     {
         EventManager.UnRegister("AddGold", AddGold);
     }

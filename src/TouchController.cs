@@ -525,8 +525,8 @@ public class TouchController : MonoBehaviour
                     bool IsCheck = true;
                     bool IsLevelUp = false;
                     // The rank rises one step for every threshold the best score strictly exceeds.
-                    // Equal to the threshold does not count.
-                    while (IsCheck)
+                    // Equal to the threshold does not count. It stops at the top rank.
+                    while (IsCheck && CurrentGrand < DataBase.GrandsNumber.Length)
                     {
                         int TargetGrand = DataBase.GrandsNumber[CurrentGrand];
                         if (CacheScore > TargetGrand)

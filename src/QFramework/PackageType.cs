@@ -6,6 +6,7 @@ namespace QFramework
     public enum PackageType
     {
         Black,
-        White
+        White,
+        Normal
     }
 }

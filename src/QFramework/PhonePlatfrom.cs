@@ -6,8 +6,9 @@ namespace QFramework
     public enum PhonePlatfrom
     {
         /// <summary>
-        /// The only member, so every default PhonePlatfrom value equals Huwei.
+        /// The first member, so every default PhonePlatfrom value equals Huwei.
         /// </summary>
         Huwei,//华为
+        Android,
     }
 }

@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using QFramework;
+using UnityEngine;
+using Xunit;
+using static Play;
+using Object = UnityEngine.Object;
+
+/// <summary>The rules that the jobs rest on, and the faults that the issues name.</summary>
+public class RuleTests
+{
+    [Fact]
+    public void CommonPanelReplacesTheLastWhileTopPanelsStay()
+    {
+        Start();
+        Do("wait 0.1");
+        GUIManager.LoadPanel("LevelUpPlane", UILayer.Top);
+        GUIManager.LoadPanel("SettingPlane", UILayer.Common);
+        Do("wait 0.1");
+        Transform common = GameObject.Find("UIRoot").transform.GetChild((int)UILayer.Common);
+        Assert.Equal(new[] { "SettingPlane" }, Enumerable.Range(0, common.childCount).Select(i => common.GetChild(i).name));
+        Assert.True(Find("LevelUpPlane"));
+        GUIManager.UnLoadPanel("LevelUpPlane");
+        Do("wait 0.1");
+        Assert.False(Find("LevelUpPlane"));
+    }
+
+    [Fact]
+    public void EventsReachTheirHandlersUntilUnRegistered()
+    {
+        int first = 0, second = 0;
+        float blood = 0;
+        Action a = () => first++, b = () => second++;
+        Action<float> drop = f => blood += f;
+        EventManager.Register("Test", a);
+        EventManager.Register("Test", b);
+        EventManager.Register<float>("TestFloat", drop);
+        EventManager.Send("Test");
+        EventManager.Send<float>("TestFloat", 2.5f);
+        EventManager.UnRegister("Test", a);
+        EventManager.UnRegister<float>("TestFloat", drop);
+        EventManager.Send("Test");
+        EventManager.Send<float>("TestFloat", 2.5f);
+        EventManager.UnRegister("Test", b);
+        Assert.Equal((1, 2, 2.5f), (first, second, blood));
+    }
+
+    /// <summary>Records the target events that TouchController listens to.</summary>
+    static List<string> Listen(out Action stop)
+    {
+        List<string> heard = new List<string>();
+        string[] names = { "FaultHitAddNumber", "OmitHitAddNumber", "AllSliceHit", "ChangeMoveTarget" };
+        Action[] handlers = names.Select(n => (Action)(() => heard.Add(n))).ToArray();
+        Action<float> drop = f => heard.Add("DropBlood " + f);
+        for (int i = 0; i < names.Length; i++) EventManager.Register(names[i], handlers[i]);
+        EventManager.Register("DropBlood", drop);
+        stop = () =>
+        {
+            for (int i = 0; i < names.Length; i++) EventManager.UnRegister(names[i], handlers[i]);
+            EventManager.UnRegister("DropBlood", drop);
+        };
+        return heard;
+    }
+
+    [Fact]
+    public void CutOrangeIsAWrongHitAndTheLastWatermelonEndsTheTarget()
+    {
+        EngineLoop.Reset();
+        List<string> heard = Listen(out Action stop);
+        GameObject target = Object.Instantiate(Resources.Load<GameObject>("Orange"));
+        Object.Destroy(target.transform.GetChild(0).gameObject);
+        EngineLoop.Step();
+        Assert.Equal(new[] { "FaultHitAddNumber", "DropBlood 5" }, heard);
+        heard.Clear();
+        Object.Destroy(target.transform.GetChild(0).gameObject);
+        EngineLoop.Step();
+        Assert.Empty(heard);
+        Object.Destroy(target.transform.GetChild(0).gameObject);
+        EngineLoop.Step();
+        stop();
+        Assert.Equal(new[] { "AllSliceHit", "ChangeMoveTarget" }, heard);
+    }
+
+    [Fact]
+    public void EndMoveCountsEachWholeWatermelonOnceAndDestroyingTheTargetIsNoCut()
+    {
+        EngineLoop.Reset();
+        List<string> heard = Listen(out Action stop);
+        GameObject target = Object.Instantiate(Resources.Load<GameObject>("Watermelons"));
+        Object.Destroy(target.transform.GetChild(0).gameObject);
+        EngineLoop.Step();
+        target.GetComponent<MoveControll>().EndMove();
+        target.GetComponent<MoveControll>().EndMove();
+        Object.Destroy(target);
+        EngineLoop.Step();
+        stop();
+        Assert.Equal(new[] { "OmitHitAddNumber", "OmitHitAddNumber" }, heard);
+    }
+
+    [Fact]
+    public void SavedSettingsSurviveLaunchAndKeepMusicSilent()
+    {
+        Start();
+        PlayerPrefs.SetInt("FristTime", 1);
+        PlayerPrefs.SetInt("MusicEffect", 1);
+        Do("wait 0.1");
+        Assert.False(GameDataManager.GetBool("BGMusic"));
+        Assert.Equal((true, false), (Audio[0].mute, Audio[1].mute));
+    }
+
+    [Fact]
+    public void ReviveOnProductionAndroidWhiteNeedsGold()
+    {
+        Start("--mode", "Production", "--platform", "Android", "--package", "White");
+        PlayerPrefs.SetInt("Fresh", 1);
+        Do("wait 2.6", "click StartGame");
+        LoseRound();
+        Do("click VideoBT");
+        Assert.Equal("金币不足", Label("OverHitPlane/TitleText"));
+        Assert.True(Find("OverHitPlane"));
+    }
+
+    [Fact]
+    public void GoldLabelFollowsAPurchaseAfterTheMenuWasReopened()
+    {
+        Start("--mode", "Production", "--platform", "Android", "--package", "White");
+        PlayerPrefs.SetInt("Fresh", 1);
+        AndroidJavaObject.Paid = true;
+        Do("wait 0.1", "click Setting", "click Cancel", "click GoldPayBT", "click HitRight");
+        Assert.Equal("3000", Label("MainPlane/Gold/GoldNumber"));
+    }
+
+    [Fact]
+    public void RankStopsAtTheTopOne()
+    {
+        Start();
+        PlayerPrefs.SetInt("Grand", DataBase.GrandsNumber.Length - 1);
+        Do("wait 2.6", "click StartGame");
+        TouchController touch = GameObject.Find("TouchPlane").GetComponent<TouchController>();
+        typeof(TouchController).GetField("CurrentScore", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(touch, 1000);
+        touch.EndGame();
+        Do("wait 0.1");
+        Assert.Equal(DataBase.GrandsNumber.Length, GameDataManager.GetInt("Grand"));
+        Assert.Equal(DataBase.Grands.Last(), Label("LevelUpPlane/UpGrandText"));
+        Assert.True(Find("EndPlane"));
+    }
+}
