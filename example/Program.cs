@@ -136,7 +136,11 @@ public static class Program
                 }
                 if (words[0] == "press") Input(joystick.Press);
                 else if (words[0] == "release") Input(joystick.Release);
-                else Input(() => joystick.Drag(new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture))));
+                else
+                {
+                    Vector2 offset = new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
+                    Input(() => joystick.Drag(offset));
+                }
                 return;
             default:
                 Console.WriteLine("unknown command: " + words[0]);

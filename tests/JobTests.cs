@@ -144,9 +144,7 @@ public class JobTests
     [Fact]
     public void NormalRoundScoresCostsHealthAndPointsThenLoadsTheNextLevel()
     {
-        Start();
-        Do("wait 2.6", "click StartGame");
-        RunUntil(() => Target);
+        StartRound();
         float full = Health;
         Swing(0, 1); // the target is still far from the slicer
         Do("wait 3");
@@ -178,8 +176,7 @@ public class JobTests
     [Fact]
     public void LosingOffersReviveThenGivingUpEnds()
     {
-        Start();
-        Do("wait 2.6", "click StartGame");
+        StartRound();
         LoseRound();
         Do("click VideoBT");
         Assert.False(Find("OverHitPlane"));
@@ -193,9 +190,7 @@ public class JobTests
     [Fact]
     public void EndScreenShowsStatsDoublesGoldOnceAndGoesBackOrAgain()
     {
-        Start("--platform", "Android", "--package", "Normal");
-        Do("wait 2.6", "click StartGame");
-        RunUntil(() => Target);
+        StartRound("--platform", "Android", "--package", "Normal");
         Swing(1, 0);
         int score = Score;
         WinRound();
@@ -219,9 +214,7 @@ public class JobTests
     [Fact]
     public void RankUpShowsTheNewRankAndItsStars()
     {
-        Start();
-        Do("wait 2.6", "click StartGame");
-        RunUntil(() => Target);
+        StartRound();
         while (Score <= DataBase.GrandsNumber[0])
         {
             Swing(1, 0);

@@ -31,6 +31,14 @@ static class Play
         Assert.True(Program.Start(args.Concat(new[] { "--prefs", Prefs }).ToArray()));
     }
 
+    /// <summary>Starts the game and a normal round, up to its first target.</summary>
+    public static void StartRound(params string[] args)
+    {
+        Start(args);
+        Do("wait 2.6", "click StartGame");
+        RunUntil(() => Target);
+    }
+
     public static void Do(params string[] commands)
     {
         foreach (string c in commands) Program.Run(c);

@@ -47,9 +47,10 @@ public class RuleTests
         Assert.Equal((1, 2, 2.5f), (first, second, blood));
     }
 
-    /// <summary>Records the target events that TouchController listens to.</summary>
-    static List<string> Listen(out Action stop)
+    /// <summary>A new target whose first piece is cut, and the target events heard from the cut on.</summary>
+    static List<string> CutFirstPiece(string prefab, out GameObject target, out Action stop)
     {
+        EngineLoop.Reset();
         List<string> heard = new List<string>();
         string[] names = { "FaultHitAddNumber", "OmitHitAddNumber", "AllSliceHit", "ChangeMoveTarget" };
         Action[] handlers = names.Select(n => (Action)(() => heard.Add(n))).ToArray();
@@ -61,17 +62,16 @@ public class RuleTests
             for (int i = 0; i < names.Length; i++) EventManager.UnRegister(names[i], handlers[i]);
             EventManager.UnRegister("DropBlood", drop);
         };
+        target = Object.Instantiate(Resources.Load<GameObject>(prefab));
+        Object.Destroy(target.transform.GetChild(0).gameObject);
+        EngineLoop.Step();
         return heard;
     }
 
     [Fact]
     public void CutOrangeIsAWrongHitAndTheLastWatermelonEndsTheTarget()
     {
-        EngineLoop.Reset();
-        List<string> heard = Listen(out Action stop);
-        GameObject target = Object.Instantiate(Resources.Load<GameObject>("Orange"));
-        Object.Destroy(target.transform.GetChild(0).gameObject);
-        EngineLoop.Step();
+        List<string> heard = CutFirstPiece("Orange", out GameObject target, out Action stop);
         Assert.Equal(new[] { "FaultHitAddNumber", "DropBlood 5" }, heard);
         heard.Clear();
         Object.Destroy(target.transform.GetChild(0).gameObject);
@@ -86,11 +86,7 @@ public class RuleTests
     [Fact]
     public void EndMoveCountsEachWholeWatermelonOnceAndDestroyingTheTargetIsNoCut()
     {
-        EngineLoop.Reset();
-        List<string> heard = Listen(out Action stop);
-        GameObject target = Object.Instantiate(Resources.Load<GameObject>("Watermelons"));
-        Object.Destroy(target.transform.GetChild(0).gameObject);
-        EngineLoop.Step();
+        List<string> heard = CutFirstPiece("Watermelons", out GameObject target, out Action stop);
         target.GetComponent<MoveControll>().EndMove();
         target.GetComponent<MoveControll>().EndMove();
         Object.Destroy(target);
