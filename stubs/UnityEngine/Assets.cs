@@ -40,8 +40,7 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool mute;
-        public bool isPlaying;
-        public void Play() => isPlaying = true;
+        public void Play() { }
         public void PlayOneShot(AudioClip oneShot) { }
     }
 

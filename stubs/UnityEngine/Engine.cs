@@ -149,8 +149,7 @@ namespace UnityEngine
     public static class Time
     {
         internal static double now;
-        public static int frameCount;
-        public static float time => (float)now;
+        internal static int frameCount;
         /// <summary>Fixed: every frame lasts 0.02 s.</summary>
         public static float deltaTime => 0.02f;
     }
@@ -204,7 +203,7 @@ namespace UnityEngine.SceneManagement
         public string name;
     }
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {
