@@ -31,7 +31,7 @@ public static class Program
         return 0;
     }
 
-    /// <summary>Reads the arguments, opens the PlayerPrefs file and loads scene "01"; false on a bad argument.</summary>
+    /// <summary>Reads the arguments, opens the PlayerPrefs file and launches the game from scene "01"; false on a bad argument.</summary>
     public static bool Start(string[] args)
     {
         mode = default;
@@ -56,6 +56,8 @@ public static class Program
         SceneManager.BuildScenes = new[] { "01", "001", "03", "0001", "02" };
         SceneManager.sceneLoaded += (scene, loadMode) => BuildScene();
         SceneManager.LoadScene("01");
+        // The first frame loads the scene; in the second its manager starts and launches the game.
+        EngineLoop.Step();
         EngineLoop.Step();
         return true;
     }
@@ -162,7 +164,7 @@ public static class Program
         EngineLoop.Step();
     }
 
-    /// <summary>Each loaded panel, and under it every active Text and Button.</summary>
+    /// <summary>Each loaded panel, and under it every active Text, Image and Button; then the targets and the audio.</summary>
     static void PrintScreen()
     {
         GameObject root = GameObject.Find("UIRoot");
@@ -180,7 +182,17 @@ public static class Program
                 PrintChildren(layer.GetChild(p), "");
             }
         }
+        foreach (MoveControll target in Object.FindObjectsOfType<MoveControll>())
+        {
+            Console.WriteLine("== target " + target.name + " at " + Format(target.transform.position));
+            for (int i = 0; i < target.transform.childCount; i++)
+                Console.WriteLine("  " + target.transform.GetChild(i).name + " at " + Format(target.transform.GetChild(i).position));
+        }
+        AudioSource[] audio = AudioManager.Instance.GetComponents<AudioSource>();
+        Console.WriteLine("== music " + (audio[0].clip ? audio[0].clip.name : "none") + (audio[0].mute ? " (muted)" : "") + ", sound " + (audio[1].mute ? "muted" : "on"));
     }
+
+    static string Format(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", v.x, v.y, v.z);
 
     static void PrintChildren(Transform parent, string path)
     {
@@ -190,6 +202,8 @@ public static class Program
             if (!child.gameObject.activeSelf) continue;
             Text text = child.GetComponent<Text>();
             if (text) Console.WriteLine("  " + path + child.name + ": " + text.text.Replace("\n", " | "));
+            Image image = child.GetComponent<Image>();
+            if (image) Console.WriteLine("  " + path + child.name + ": <" + (image.sprite ? image.sprite.name : "none") + "> " + ((RectTransform)child).sizeDelta.x.ToString("0.##", CultureInfo.InvariantCulture) + " wide");
             if (child.GetComponent<Button>()) Console.WriteLine("  [" + child.name + "]");
             PrintChildren(child, path + child.name + "/");
         }

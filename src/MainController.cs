@@ -167,7 +167,13 @@ public class MainController : MonoBehaviour
                                             ShowEndlessHit(1);
                                         }
                                         break;
+                                    default:
+                                        JoinGame();
+                                        break;
                                 }
+                                break;
+                            default:
+                                JoinGame();
                                 break;
                         }
                         break;

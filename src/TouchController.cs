@@ -306,7 +306,7 @@ public class TouchController : MonoBehaviour
         // done.
         if (GetBloodMeskWidth > (CurrentBlood - TargetCutBlood) / MaxBlood * 1080 * 0.81f)
         {
-            if (GetBloodMeskWidth - GetBloodAniWidth > CutValue * 0.2)
+            if (GetBloodAniWidth - GetBloodMeskWidth > CutValue * 0.2)
             {
                 IsCutBloodMesk = true;
             }
@@ -327,6 +327,12 @@ public class TouchController : MonoBehaviour
             // Swapping these two lines changes how much health is taken in total.
             TargetCutBlood -= TargetCutBlood / 100;
             CurrentBlood -= TargetCutBlood / 100;
+            // Once the coloured bar has come down to the white mask, the rest of the queue is taken.
+            if (GetBloodAniWidth <= GetBloodMeskWidth)
+            {
+                CurrentBlood -= TargetCutBlood;
+                TargetCutBlood = 0;
+            }
             if (CurrentBlood <= 0)
             {
                 Debug.Log("没血了");
@@ -334,13 +340,16 @@ public class TouchController : MonoBehaviour
                 // In the tutorial an empty bar never ends the game.
                 if (!IsFresh)
                 {
+                    IsOver = false;
                     GameOver();
                 }
             }
             else if (TargetCutBlood <= 0)
             {
+                // A game over that waited for the queue is finished now.
                 if (IsOver)
                 {
+                    IsOver = false;
                     GameOver();
                 }
             }
@@ -403,7 +412,8 @@ public class TouchController : MonoBehaviour
     private void GameOver()
     {
         // IsOver is set before the pending-damage check, so later hits, misses and effects stop at
-        // once even when the method returns early.
+        // once. Damage still queued is taken first: TimeUpdate keeps draining it, and
+        // CutBloodAnimation calls GameOver again once the queue is empty.
         if (IsOver)
         {
             return;
@@ -601,7 +611,8 @@ public class TouchController : MonoBehaviour
             // Pressing Space sets the spawn count to 24 so a level can be finished quickly.
             CreateObjectNumber = 24;
         }
-        if (IsOver)
+        // After a game over only damage that is still queued is taken.
+        if (IsOver && TargetCutBlood <= 0)
         {
             return;
         }
@@ -874,6 +885,9 @@ public class TouchController : MonoBehaviour
             // The mask is snapped to the health that will remain after the queued damage.
             float CutValue = (CurrentBlood - TargetCutBlood) / MaxBlood * 1080 * 0.81f;
             BloodMesk.GetComponent<RectTransform>().sizeDelta = new Vector2(CutValue, BloodAnimation.GetComponent<RectTransform>().rect.height);
+            // The queued damage is taken now, and the coloured bar shows it.
+            BloodAnimation.GetComponent<RectTransform>().sizeDelta = BloodMesk.GetComponent<RectTransform>().sizeDelta;
+            CurrentBlood -= TargetCutBlood;
             TargetCutBlood = 0;
             Debug.Log("重置按下血量");
         }

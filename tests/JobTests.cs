@@ -16,7 +16,6 @@ public class JobTests
     public void LaunchSavesFirstTimeDefaultsAndOpensTheMenuOrTheGuide(string mode, bool guide)
     {
         Start("--mode", mode);
-        Do("wait 0.1");
         Assert.All(new[] { "FristTime", "ScreenEffect", "BGMusic", "MusicEffect" }, key => Assert.True(GameDataManager.GetBool(key)));
         Assert.Equal(0, GameDataManager.GetInt("Language"));
         Assert.True(Find("MainPlane"));
@@ -27,10 +26,7 @@ public class JobTests
     [Fact]
     public void MenuShowsGoldRankAndBestScoreThenStartAfterTheSlide()
     {
-        Start();
-        PlayerPrefs.SetInt("Gold", 120);
-        PlayerPrefs.SetInt("Grand", 2);
-        PlayerPrefs.SetInt("Score", 33);
+        Restart(new[] { "Gold=120", "Grand=2", "Score=33" });
         Do("wait 0.1");
         Assert.Equal("120", Label("MainPlane/Gold/GoldNumber"));
         Assert.Equal(DataBase.Grands[2], Label("MainPlane/Grand/GrandText"));
@@ -60,9 +56,7 @@ public class JobTests
     [Fact]
     public void EndlessAsksForGoldOnProductionAndroidWhiteThenStarts()
     {
-        Start("--mode", "Production", "--platform", "Android", "--package", "White");
-        PlayerPrefs.SetInt("Fresh", 1);
-        PlayerPrefs.SetInt("Gold", 100);
+        Restart(new[] { "Fresh=1", "Gold=100" }, "--mode", "Production", "--platform", "Android", "--package", "White");
         Do("wait 2.6", "click ChangeMode", "wait 2.1", "click StartGame");
         Assert.True(Shown("MainPlane/Hit"));
         Assert.Equal("获得3000金币", Label("MainPlane/Hit/HitText"));
@@ -78,8 +72,7 @@ public class JobTests
     [Fact]
     public void BuyingGoldIsUnpaidUnlessThePhonePays()
     {
-        Start("--mode", "Production", "--platform", "Android", "--package", "White");
-        PlayerPrefs.SetInt("Fresh", 1);
+        Restart(new[] { "Fresh=1" }, "--mode", "Production", "--platform", "Android", "--package", "White");
         Do("wait 0.1", "click GoldPayBT", "click HitRight");
         Assert.Equal(0, GameDataManager.GetInt("Gold"));
         AndroidJavaObject.Paid = true;
@@ -106,7 +99,7 @@ public class JobTests
         Assert.True(GameDataManager.GetBool("ScreenEffect"));
         Assert.False(GameDataManager.GetBool("BGMusic"));
         Assert.True(Audio[0].mute);
-        Restart(false);
+        Restart(null);
         Do("wait 0.1", "click Setting");
         Assert.Equal("English", Label("SettingPlane/Language/LanguageText"));
     }

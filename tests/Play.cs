@@ -17,17 +17,17 @@ static class Play
 {
     static readonly string Prefs = Path.Combine(Path.GetTempPath(), "slicer-tests-prefs.txt");
 
-    /// <summary>PlayerPrefs set right after Start are read at launch, which comes with the first frame.</summary>
-    public static void Start(params string[] args) => Restart(true, args);
+    /// <summary>Starts the game on a phone that has saved nothing.</summary>
+    public static void Start(params string[] args) => Restart(new string[0], args);
 
-    /// <summary>A new run of the game; keepPrefs keeps what the last run saved.</summary>
-    public static void Restart(bool clearPrefs, params string[] args)
+    /// <summary>A new run of the game on what the phone has saved ("Key=value" lines); null keeps what the last run saved.</summary>
+    public static void Restart(string[] saved, params string[] args)
     {
         EngineLoop.Reset();
         DataBase.Login = false;
         DataBase.CurrentMode = GameMode.Normal;
         AndroidJavaObject.Paid = false;
-        if (clearPrefs) File.Delete(Prefs);
+        if (saved != null) File.WriteAllLines(Prefs, saved);
         Assert.True(Program.Start(args.Concat(new[] { "--prefs", Prefs }).ToArray()));
     }
 

@@ -98,9 +98,7 @@ public class RuleTests
     [Fact]
     public void SavedSettingsSurviveLaunchAndKeepMusicSilent()
     {
-        Start();
-        PlayerPrefs.SetInt("FristTime", 1);
-        PlayerPrefs.SetInt("MusicEffect", 1);
+        Restart(new[] { "FristTime=1", "MusicEffect=1" });
         Do("wait 0.1");
         Assert.False(GameDataManager.GetBool("BGMusic"));
         Assert.Equal((true, false), (Audio[0].mute, Audio[1].mute));
@@ -109,8 +107,7 @@ public class RuleTests
     [Fact]
     public void ReviveOnProductionAndroidWhiteNeedsGold()
     {
-        Start("--mode", "Production", "--platform", "Android", "--package", "White");
-        PlayerPrefs.SetInt("Fresh", 1);
+        Restart(new[] { "Fresh=1" }, "--mode", "Production", "--platform", "Android", "--package", "White");
         Do("wait 2.6", "click StartGame");
         LoseRound();
         Do("click VideoBT");
@@ -121,8 +118,7 @@ public class RuleTests
     [Fact]
     public void GoldLabelFollowsAPurchaseAfterTheMenuWasReopened()
     {
-        Start("--mode", "Production", "--platform", "Android", "--package", "White");
-        PlayerPrefs.SetInt("Fresh", 1);
+        Restart(new[] { "Fresh=1" }, "--mode", "Production", "--platform", "Android", "--package", "White");
         AndroidJavaObject.Paid = true;
         Do("wait 0.1", "click Setting", "click Cancel", "click GoldPayBT", "click HitRight");
         Assert.Equal("3000", Label("MainPlane/Gold/GoldNumber"));
@@ -131,8 +127,7 @@ public class RuleTests
     [Fact]
     public void RankStopsAtTheTopOne()
     {
-        Start();
-        PlayerPrefs.SetInt("Grand", DataBase.GrandsNumber.Length - 1);
+        Restart(new[] { "Grand=" + (DataBase.GrandsNumber.Length - 1) });
         Do("wait 2.6", "click StartGame");
         TouchController touch = GameObject.Find("TouchPlane").GetComponent<TouchController>();
         typeof(TouchController).GetField("CurrentScore", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(touch, 1000);
@@ -141,5 +136,48 @@ public class RuleTests
         Assert.Equal(DataBase.GrandsNumber.Length, GameDataManager.GetInt("Grand"));
         Assert.Equal(DataBase.Grands.Last(), Label("LevelUpPlane/UpGrandText"));
         Assert.True(Find("EndPlane"));
+    }
+
+    [Fact]
+    public void LevelWhoseLastSwingMissedEndsOnceTheDamageIsTaken()
+    {
+        StartRound();
+        Do("key space");
+        Swing(0, 1);
+        RunUntil(() => Shown("TouchPlane/Mesk"));
+        Assert.Equal("第二关", Label("TouchPlane/Mesk/Text"));
+        Assert.InRange(Health, 690, 710);
+    }
+
+    [Fact]
+    public void HealthBarFollowsOnceTheMaskIsAFifthOfTheDamageAhead()
+    {
+        StartRound();
+        Swing(0, 1);
+        Do("wait 0.3");
+        Assert.Equal(874.8f, Health);
+        Do("wait 0.5");
+        Assert.True(Health < 874.8f);
+    }
+
+    [Fact]
+    public void PressTakesQueuedDamageSoSixMissesEmptyTheHealth()
+    {
+        StartRound();
+        for (int i = 0; i < 6; i++) Do("press", "drag 0 1", "release", "wait 0.14");
+        Assert.True(Target.transform.position.x < 0);
+        RunUntil(() => Find("OverHitPlane"));
+        Assert.Equal("是否复活", Label("OverHitPlane/TitleText"));
+    }
+
+    [Theory]
+    [InlineData("Huwei", "Black")]
+    [InlineData("Android", "Normal")]
+    public void EndlessStartsForFreeOnOtherProductionBuilds(string platform, string package)
+    {
+        Restart(new[] { "Fresh=1" }, "--mode", "Production", "--platform", platform, "--package", package);
+        Do("wait 2.6", "click ChangeMode", "wait 2.1", "click StartGame");
+        Assert.True(Find("TouchPlane"));
+        Assert.False(Find("MainPlane"));
     }
 }
