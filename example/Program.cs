@@ -17,6 +17,8 @@ public static class Program
     static EnvironmentMode mode;
     static PhonePlatfrom platform;
     static PackageType package;
+    /// <summary>True while the finger that is down landed on an image above the stick.</summary>
+    static bool touchCovered;
 
     static int Main(string[] args)
     {
@@ -37,6 +39,7 @@ public static class Program
         mode = default;
         platform = default;
         package = default;
+        touchCovered = false;
         string prefs = "PlayerPrefs.txt";
         for (int i = 0; i < args.Length; i += 2)
         {
@@ -136,18 +139,51 @@ public static class Program
                     Console.WriteLine("no joystick on screen");
                     return;
                 }
-                if (words[0] == "press") Input(joystick.Press);
+                // Unity hands a touch to the topmost image under the finger, and its moves and lift go
+                // where the touch went.
+                Image cover = words[0] == "press" ? Cover(GameObject.Find("UIRoot").transform, joystick.transform) : null;
+                if (cover) Console.WriteLine("the stick is covered by " + cover.name);
+                if (words[0] == "press") touchCovered = cover;
+                if (touchCovered) Input(() => { });
+                else if (words[0] == "press") Input(joystick.Press);
                 else if (words[0] == "release") Input(joystick.Release);
                 else
                 {
                     Vector2 offset = new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
                     Input(() => joystick.Drag(offset));
                 }
+                if (words[0] == "release") touchCovered = false;
                 return;
             default:
                 Console.WriteLine("unknown command: " + words[0]);
                 return;
         }
+    }
+
+    /// <summary>The first active image drawn after the stick, in hierarchy order, whose rect holds the stick's centre.</summary>
+    static Image Cover(Transform parent, Transform stick)
+    {
+        bool passed = false;
+        return Cover(parent, stick, ref passed);
+    }
+
+    static Image Cover(Transform t, Transform stick, ref bool passed)
+    {
+        if (!t.gameObject.activeSelf) return null;
+        if (t == stick)
+        {
+            passed = true;
+            return null;
+        }
+        Image image = t.GetComponent<Image>();
+        Vector3 gap = t.position - stick.position;
+        if (passed && image && image.enabled && t is RectTransform r && Math.Abs(gap.x) <= r.sizeDelta.x / 2 && Math.Abs(gap.y) <= r.sizeDelta.y / 2) return image;
+        for (int i = 0; i < t.childCount; i++)
+        {
+            Image child = Cover(t.GetChild(i), stick, ref passed);
+            if (child) return child;
+        }
+        return null;
     }
 
     /// <summary>The finger acts within a frame; what its handlers throw is logged, as Unity does.</summary>

@@ -150,6 +150,18 @@ public class RuleTests
     }
 
     [Fact]
+    public void TouchWhileControllMeskIsUpMissesTheStickSoTheLevelStillEnds()
+    {
+        StartRound();
+        Do("key space");
+        Swing(0, 1);
+        Do("wait 8");
+        Swing(1, 0);
+        RunUntil(() => Shown("TouchPlane/Mesk"));
+        Assert.Equal("第二关", Label("TouchPlane/Mesk/Text"));
+    }
+
+    [Fact]
     public void HealthBarFollowsOnceTheMaskIsAFifthOfTheDamageAhead()
     {
         StartRound();
