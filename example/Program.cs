@@ -141,9 +141,12 @@ public static class Program
                 }
                 // Unity hands a touch to the topmost image under the finger, and its moves and lift go
                 // where the touch went.
-                Image cover = words[0] == "press" ? Cover(GameObject.Find("UIRoot").transform, joystick.transform) : null;
-                if (cover) Console.WriteLine("the stick is covered by " + cover.name);
-                if (words[0] == "press") touchCovered = cover;
+                if (words[0] == "press")
+                {
+                    Image cover = Cover(GameObject.Find("UIRoot").transform, joystick.transform);
+                    if (cover) Console.WriteLine("the stick is covered by " + cover.name);
+                    touchCovered = cover;
+                }
                 if (touchCovered) Input(() => { });
                 else if (words[0] == "press") Input(joystick.Press);
                 else if (words[0] == "release") Input(joystick.Release);
