@@ -27,7 +27,7 @@ public class MainController : MonoBehaviour
     public Text HitLeftText;
     public Text HitRightText;
     public Button GoldPayBT;//金币支付
-    private Color NormalTextColor = new Color(210f, 210f, 210f);
+    private Color NormalTextColor = new Color(210f / 255f, 210f / 255f, 210f / 255f);
     private Color EndlessTextColor = new Color(0f, 0f, 0f);
 
     /// <summary>

@@ -11,8 +11,8 @@ public class TouchController : MonoBehaviour
 {
     #region 属性
     /// <summary>
-    /// Stays true in the tutorial until a swing cuts nothing or a wrong target is hit. ResetTimeUI
-    /// only advances a tutorial step while it is true.
+    /// Set by a cut in the tutorial, and cleared when a swing begins, cuts nothing or hits a wrong
+    /// target. ResetTimeUI only advances a tutorial step while it is true.
     /// </summary>
     private bool IsFreshSlice = true;
     private bool IsOver = false;
@@ -661,12 +661,13 @@ public class TouchController : MonoBehaviour
                 else
                 {
                     // After the bar hits zero it refills. At full width the countdown is zeroed,
-                    // which ends this swing's timer.
+                    // which ends this swing's timer: the release starts the next swing.
                     rect.width += (874.8f / MaxBlood) * Time.deltaTime;
                     if (rect.width >= 874.8f)
                     {
                         rect.width = 874.8f;
                         CurrentAttackTime = 0;
+                        IsTimeOver = true;
                     }
                     BloodAnimationRect.sizeDelta = new Vector2(rect.width, rect.height);
                 }
@@ -816,6 +817,7 @@ public class TouchController : MonoBehaviour
             // over.
             yield return new WaitForSeconds(1.5f);
             IsTimeOver = false;
+            IsFreshSlice = false;
             CurrentAttackTime = AttackTime;
             timer = 0;
             if (DataBase.CurrentMode == GameMode.Normal)
@@ -920,7 +922,7 @@ public class TouchController : MonoBehaviour
         Debug.Log("抬起时需要减少的血量" + TargetCutBlood);
         if (TargetCutBlood > 0)
         {
-            DropBlood(TargetCutBlood);
+            // The damage stays queued, and CutBloodAnimation takes it now that the stick is up.
         }
         else
         {
@@ -1135,6 +1137,7 @@ public class TouchController : MonoBehaviour
             CloseDoubleHit();
             SpicalHitEffect(SpicalHitType.ShortCut);
             ColorMesk.SetActive(false);
+            IsFreshSlice = false;
             // A swing that cuts nothing costs a fifth of the maximum health.
             DropBlood(MaxBlood / 5);
         }
@@ -1330,7 +1333,7 @@ public class TouchController : MonoBehaviour
             return;
         }
         //设置行格屏幕血光的旋转值为斩击时朝向
-        Boom.transform.eulerAngles = new Vector3(0, 0, joystick.transform.rotation.z);
+        Boom.transform.eulerAngles = new Vector3(0, 0, joystick.transform.eulerAngles.z);
         Boom.SetActive(true);
         CutBloodMesk.SetActive(true);
         Boom.GetComponent<DOTweenAnimation>().DOPlayById("Big");

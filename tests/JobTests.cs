@@ -121,11 +121,14 @@ public class JobTests
             hints[step] = Label("FreshPlane/Hint/HintText");
         }
         Assert.Equal(new[] { "快速斩击击破全部西瓜吧", "注意不要击中禁物（橙子）" }, hints);
-        // The last step wants three swings that cut a watermelon and spare the orange.
-        for (int i = 0; i < 3; i++)
+        // The last step wants three swings that cut a watermelon and spare the orange. A swing
+        // that cuts and then swings at nothing, and one in which the stick is left alone, fail.
+        for (int i = 0; i < 5; i++)
         {
+            Assert.False(Find("MainPlane"));
             RunUntil(() => Target && Target.transform.position.x >= -1.5f);
-            Swing(0, 1);
+            if (i != 2) Swing(0, 1);
+            if (i == 0) Do("wait 0.35", "press", "drag 0 1", "release");
             RunUntil(() => !Target);
         }
         RunUntil(() => Find("MainPlane"));

@@ -51,6 +51,14 @@ namespace UnityEngine
         public static Quaternion Euler(Vector3 e) =>
             Axis(Vector3.up, e.y) * Axis(Vector3.right, e.x) * Axis(Vector3.forward, e.z);
 
+        /// <summary>The angles that Euler turns back into this rotation, each from 0 to 360.</summary>
+        public Vector3 eulerAngles => new Vector3(
+            Degrees(System.Math.Asin(System.Math.Clamp(2 * (w * x - y * z), -1f, 1f))),
+            Degrees(System.Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y))),
+            Degrees(System.Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z))));
+
+        static float Degrees(double radians) => (float)((radians * 180 / System.Math.PI + 360) % 360);
+
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
