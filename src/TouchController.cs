@@ -428,7 +428,6 @@ public class TouchController : MonoBehaviour
         CurrentAttackTime = 0;
         IsTouchDown = false;
         IsCutBoold = true;
-        IsCutBoold = true;
         if (CurrentBlood > 0)
         {
             WinGame();
@@ -515,7 +514,7 @@ public class TouchController : MonoBehaviour
         {
             // OmitHit / 3 is integer division. Example: score 20, best multi-slice 3, 2 wrong hits
             // and 7 misses give 20 + 3 - 4 - 2 = 17 gold.
-            CurrentGold = Mathf.FloorToInt(CurrentScore + MaxDoubleSlice - FaultHit * 2 - (OmitHit / 3));
+            CurrentGold = CurrentScore + MaxDoubleSlice - FaultHit * 2 - (OmitHit / 3);
             // Any positive score earns at least 4 gold, while a score of 0 earns none.
             if (CurrentGold < 4)
             {
@@ -698,7 +697,7 @@ public class TouchController : MonoBehaviour
                 StartCoroutine(ResetTimeUI());
             }
         }
-        Vector3 TargetForward = new Vector3(0, 0, 0);
+        Vector3 TargetForward = Vector3.zero;
         switch (DataBase.CurrentMode)
         {
             case GameMode.Normal:
@@ -979,9 +978,6 @@ public class TouchController : MonoBehaviour
     {
         Vector2 OriginTouchPos = joystick.transform.position;
         Vector2 CurrentTouchPos = joystick.transform.GetChild(0).transform.position;
-        // Radius is not used in the calculation.
-        float Radius = joystick.gameObject.GetComponent<RectTransform>().rect.height;
-
         float x = Mathf.Abs(CurrentTouchPos.x - OriginTouchPos.x);
         float y = Mathf.Abs(CurrentTouchPos.y - OriginTouchPos.y);
         float Tanvalue = x / y;
@@ -1048,7 +1044,7 @@ public class TouchController : MonoBehaviour
         {
             // Random.Range with integer bounds excludes the upper bound, so this picks "Cut0" or
             // "Cut1".
-            string MusicName = "Cut" + (int)Mathf.Floor(Random.Range(0, 2));
+            string MusicName = "Cut" + Random.Range(0, 2);
             AudioManager.Instance.PlaySound(MusicName);
             if (!IsFresh)
             {
@@ -1123,14 +1119,12 @@ public class TouchController : MonoBehaviour
                         // the end of this coroutine turns gravity on.
                         downHullRb.AddExplosionForce(100, Content.transform.position, 20);
                     }
-                    beSlicer = null;
-                    hull = null;
                 }
             }
         }
         else
         {
-            string MusicName = "ShortCut" + (int)Mathf.Floor(Random.Range(0, 2));
+            string MusicName = "ShortCut" + Random.Range(0, 2);
             AudioManager.Instance.PlaySound(MusicName);
             ShortCut++;
             DoubleHit = 0;
@@ -1185,7 +1179,7 @@ public class TouchController : MonoBehaviour
         GameObject[] CreateObjects = null;
         // The tier follows the combo: 0-9 hits use the first set, 10-19 the second, 20-29 the
         // third. At 30 or more nothing is spawned.
-        switch ((int)Mathf.Floor(DoubleHit / 10))
+        switch (DoubleHit / 10)
         {
             case 0:
                 CreateObjects = EndlessLevel1CreateObject;
@@ -1202,11 +1196,11 @@ public class TouchController : MonoBehaviour
         }
         if (CreateObjects != null)
         {
-            int value = Mathf.FloorToInt(Random.Range(0, CreateObjects.Length));
+            int value = Random.Range(0, CreateObjects.Length);
             Debug.Log("生成的位置坐标" + value);
             CurrentMoveObject = Instantiate(CreateObjects[value]);
             //看向圆心
-            int GetRandomOriginPos = (int)Mathf.Floor(Random.Range(0, OriginPos.childCount));
+            int GetRandomOriginPos = Random.Range(0, OriginPos.childCount);
             CurrentMoveObject.transform.position = OriginPos.GetChild(GetRandomOriginPos).position;
             CurrentMoveObject.transform.LookAt(OriginPos.position);
         }
@@ -1260,7 +1254,7 @@ public class TouchController : MonoBehaviour
             }
             if (CreateObjects != null)
             {
-                int NumberIndex = (int)Mathf.Floor(Random.Range(0, CreateObjects.Length));
+                int NumberIndex = Random.Range(0, CreateObjects.Length);
                 CurrentMoveObject = Instantiate(CreateObjects[NumberIndex]);
                 if (!OriginPos)
                 {
@@ -1377,7 +1371,7 @@ public class TouchController : MonoBehaviour
     }
     public void CloseSlice()
     {
-        SliceImage.transform.localScale = new Vector3(1, 1, 1);
+        SliceImage.transform.localScale = Vector3.one;
         SliceImage.gameObject.SetActive(false);
         ColorMesk.SetActive(false);
     }
@@ -1406,7 +1400,7 @@ public class TouchController : MonoBehaviour
     {
         yield return new WaitForSeconds(0.8f);
         AllSlice.SetActive(false);
-        AllSlice.transform.localScale = new Vector3(1f, 1f, 1f);
+        AllSlice.transform.localScale = Vector3.one;
     }
     private void AllSlicePause()
     {
@@ -1455,7 +1449,7 @@ public class TouchController : MonoBehaviour
     private void DoubleHitPause()
     {
         DoubleHitImage.GetComponent<DOTweenAnimation>().DOPause();
-        DoubleHitImage.transform.localScale = new Vector3(1, 1, 1);
+        DoubleHitImage.transform.localScale = Vector3.one;
     }
     public void DoubleHitComplete()
     {

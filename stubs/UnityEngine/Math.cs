@@ -100,8 +100,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Abs(float f) => System.Math.Abs(f);
-        public static float Floor(float f) => (float)System.Math.Floor(f);
-        public static int FloorToInt(float f) => (int)System.Math.Floor(f);
     }
 
     public static class Random
