@@ -29,14 +29,14 @@ public class OverHitController : MonoBehaviour
     {
         VideoBT.onClick.AddListener(PlayVideo);
         NextBT.onClick.AddListener(Next);
-        Image co = VideoBT.transform.GetChild(0).GetComponent<Image>();
+        Image icon = VideoBT.transform.GetChild(0).GetComponent<Image>();
         switch (hitBTType)
         {
             case HitBTType.Video:
-                co.sprite = VideoImage;
+                icon.sprite = VideoImage;
                 break;
             case HitBTType.Add:
-                co.sprite = AddImage;
+                icon.sprite = AddImage;
                 break;
         }
     }

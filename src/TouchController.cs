@@ -209,9 +209,9 @@ public class TouchController : MonoBehaviour
         RectTransform BloodAnimationRect = BloodAnimation.GetComponent<RectTransform>();
         RectTransform BloodMeskRect = BloodMesk.GetComponent<RectTransform>();
         // 874.8 is the full bar width in canvas units: 1080 * 0.81.
-        Vector2 orginPos = new Vector2(874.8f, BloodAnimation.GetComponent<RectTransform>().rect.height);
-        BloodMeskRect.sizeDelta = orginPos;
-        BloodAnimationRect.sizeDelta = orginPos;
+        Vector2 fullSize = new Vector2(874.8f, BloodAnimation.GetComponent<RectTransform>().rect.height);
+        BloodMeskRect.sizeDelta = fullSize;
+        BloodAnimationRect.sizeDelta = fullSize;
         // Alpha 0 hides the damage tint on a full bar.
         BloodColor.color = new Color(255, 255, 255, 0);
         IsTouchDown = false;
@@ -489,8 +489,8 @@ public class TouchController : MonoBehaviour
         }
         // The rest of a 2 second transition. If loading took longer, the wait is zero or negative
         // and finishes on the next frame.
-        float HalfInterval = 2 - LoadTime;
-        yield return new WaitForSeconds(HalfInterval);
+        float LeftTime = 2 - LoadTime;
+        yield return new WaitForSeconds(LeftTime);
         Mesk.SetActive(false);
         async.allowSceneActivation = true;
         // The slicer is looked up again because it belongs to the scene's camera.
@@ -582,9 +582,9 @@ public class TouchController : MonoBehaviour
         CurrentBlood = MaxBlood;
         RectTransform BloodAnimationRect = BloodAnimation.GetComponent<RectTransform>();
         RectTransform BloodMeskRect = BloodMesk.GetComponent<RectTransform>();
-        Vector2 orginPos = new Vector2(874.8f, BloodAnimation.GetComponent<RectTransform>().rect.height);
-        BloodMeskRect.sizeDelta = orginPos;
-        BloodAnimationRect.sizeDelta = orginPos;
+        Vector2 fullSize = new Vector2(874.8f, BloodAnimation.GetComponent<RectTransform>().rect.height);
+        BloodMeskRect.sizeDelta = fullSize;
+        BloodAnimationRect.sizeDelta = fullSize;
         BloodColor.color = new Color(255, 255, 255, 0);
 
         Mesk.SetActive(false);
@@ -821,10 +821,10 @@ public class TouchController : MonoBehaviour
             timer = 0;
             if (DataBase.CurrentMode == GameMode.Normal)
             {
-                Rect aa = joystick.transform.GetChild(0).GetComponent<RectTransform>().rect;
+                Rect knobRect = joystick.transform.GetChild(0).GetComponent<RectTransform>().rect;
                 // The ring starts at 90% of the joystick knob's size.
-                TouchTimeWidth = aa.width * 0.9f;
-                TouchTimeHeight = aa.height * 0.9f;
+                TouchTimeWidth = knobRect.width * 0.9f;
+                TouchTimeHeight = knobRect.height * 0.9f;
                 TouchTime.sizeDelta = new Vector2(TouchTimeWidth, TouchTimeHeight);
                 //时间线也改变
                 TimeLineWidth = 831.6f;
@@ -884,8 +884,8 @@ public class TouchController : MonoBehaviour
         if (TargetCutBlood > 0)
         {
             // The mask is snapped to the health that will remain after the queued damage.
-            float CutValue = (CurrentBlood - TargetCutBlood) / MaxBlood * 1080 * 0.81f;
-            BloodMesk.GetComponent<RectTransform>().sizeDelta = new Vector2(CutValue, BloodAnimation.GetComponent<RectTransform>().rect.height);
+            float LeftWidth = (CurrentBlood - TargetCutBlood) / MaxBlood * 1080 * 0.81f;
+            BloodMesk.GetComponent<RectTransform>().sizeDelta = new Vector2(LeftWidth, BloodAnimation.GetComponent<RectTransform>().rect.height);
             // The queued damage is taken now, and the coloured bar shows it.
             BloodAnimation.GetComponent<RectTransform>().sizeDelta = BloodMesk.GetComponent<RectTransform>().sizeDelta;
             CurrentBlood -= TargetCutBlood;
@@ -957,15 +957,15 @@ public class TouchController : MonoBehaviour
         {
             for (int i = 0; i < CurrentMoveObject.transform.childCount; i++)
             {
-                Rigidbody content = CurrentMoveObject.transform.GetChild(i).GetComponent<Rigidbody>();
-                if (content)
+                Rigidbody childRb = CurrentMoveObject.transform.GetChild(i).GetComponent<Rigidbody>();
+                if (childRb)
                 {
-                    content.useGravity = use;
+                    childRb.useGravity = use;
                 }
                 else
                 {
-                    content = CurrentMoveObject.transform.GetChild(i).gameObject.AddComponent<Rigidbody>();
-                    content.useGravity = use;
+                    childRb = CurrentMoveObject.transform.GetChild(i).gameObject.AddComponent<Rigidbody>();
+                    childRb.useGravity = use;
                 }
             }
         }
@@ -1094,30 +1094,30 @@ public class TouchController : MonoBehaviour
                     var lowerHull = hull.CreateLowerHull(collider.gameObject, beSlicer.DownM);
                     var upperHull = hull.CreateUpperHull(collider.gameObject, beSlicer.UpM);
 
-                    GameObject[] Parents = { lowerHull, upperHull };
-                    foreach (GameObject Content in Parents)
+                    GameObject[] Halves = { lowerHull, upperHull };
+                    foreach (GameObject half in Halves)
                     {
                         // The halves are attached to the moving target, so they keep moving with
                         // it and MoveObjectSetRig(true) lets them fall.
-                        Content.transform.SetParent(CurrentMoveObject.transform);
+                        half.transform.SetParent(CurrentMoveObject.transform);
                         if (NormalLevel > 0)
                         {
-                            Content.AddComponent<BoxCollider>();
+                            half.AddComponent<BoxCollider>();
                         }
                         else
                         {
                             // The first level uses convex mesh colliders, which a non-kinematic
                             // Rigidbody needs. Later levels use cheaper box colliders.
-                            MeshCollider mc = Content.AddComponent<MeshCollider>();
+                            MeshCollider mc = half.AddComponent<MeshCollider>();
                             mc.convex = true;
 
                         }
-                        Content.transform.localPosition = collider.transform.localPosition;
-                        Rigidbody downHullRb = Content.AddComponent<Rigidbody>();
-                        downHullRb.useGravity = false;
+                        half.transform.localPosition = collider.transform.localPosition;
+                        Rigidbody halfRb = half.AddComponent<Rigidbody>();
+                        halfRb.useGravity = false;
                         // Gravity stays off here. The halves only drift apart until the code at
                         // the end of this coroutine turns gravity on.
-                        downHullRb.AddExplosionForce(100, Content.transform.position, 20);
+                        halfRb.AddExplosionForce(100, half.transform.position, 20);
                     }
                 }
             }
