@@ -106,7 +106,7 @@ public class SettingController : MonoBehaviour
         // The main panel is loaded in both cases.
         GUIManager.LoadPanel("MainPlane", UILayer.Common);
     }
-    //减和added
+    //减和加
     public void ReduceItem(string itemType)
     {
         switch (itemType)

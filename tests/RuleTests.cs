@@ -8,7 +8,7 @@ using Xunit;
 using static Play;
 using Object = UnityEngine.Object;
 
-/// <summary>The rules that the jobs rest on, and the faults that the issues name.</summary>
+/// <summary>The rules that the jobs rest on, and faults once found in them.</summary>
 public class RuleTests
 {
     [Fact]
