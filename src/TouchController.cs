@@ -293,9 +293,9 @@ public class TouchController : MonoBehaviour
         // bar units.
         float CutValue = TargetCutBlood / MaxBlood * 1080 * 0.81f;//81%
         RectTransform BloodAnimationRect = BloodAnimation.GetComponent<RectTransform>();
-        Rect Rect = BloodAnimationRect.rect;
-        float GetBloodAniWidth = Rect.width;
-        float GetBloodAniHeight = Rect.height;
+        Rect rect = BloodAnimationRect.rect;
+        float GetBloodAniWidth = rect.width;
+        float GetBloodAniHeight = rect.height;
         RectTransform BloodMeskRect = BloodMesk.GetComponent<RectTransform>();
         float GetBloodMeskWidth = BloodMeskRect.rect.width;
         //到此处没砍完就不让血条显示条恢复??;
